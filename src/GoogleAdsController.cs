@@ -35,6 +35,12 @@ public class GoogleAdsController : MonoBehaviour
         string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
 
         this.bannerView = new GoogleMobileAds.Api.BannerView(adUnitId, GoogleMobileAds.Api.AdSize.SmartBanner, GoogleMobileAds.Api.AdPosition.Bottom);
+        this.bannerView.AdLoaded += this.HandleAdLoaded;
+        this.bannerView.AdFailedToLoad += this.HandleAdFailedToLoad;
+        this.bannerView.AdOpened += this.HandleAdOpened;
+        this.bannerView.AdClosing += this.HandleAdClosing;
+        this.bannerView.AdClosed += this.HandleAdClosed;
+        this.bannerView.AdLeftApplication += this.HandleAdLeftApplication;
         this.bannerView.LoadAd(this.createAdRequest());
 
         this.bannerViewTop = new GoogleMobileAds.Api.BannerView(adUnitId, GoogleMobileAds.Api.AdSize.IABBanner, GoogleMobileAds.Api.AdPosition.Top);
@@ -69,6 +75,12 @@ public class GoogleAdsController : MonoBehaviour
         string adUnitId = "INSERT_ANDROID_INTERSTITIAL_AD_UNIT_ID_HERE";
 
         this.interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
+        this.interstitial.AdLoaded += this.HandleInterstitialLoaded;
+        this.interstitial.AdFailedToLoad += this.HandleInterstitialFailedToLoad;
+        this.interstitial.AdOpened += this.HandleInterstitialOpened;
+        this.interstitial.AdClosing += this.HandleInterstitialClosing;
+        this.interstitial.AdClosed += this.HandleInterstitialClosed;
+        this.interstitial.AdLeftApplication += this.HandleInterstitialLeftApplication;
 
         this.interstitial.LoadAd(this.createAdRequest());
     }

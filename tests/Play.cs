@@ -1,7 +1,4 @@
 // What the tests share: typed lines played as the example plays them, and reads of the scene.
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +13,14 @@ static class Play
         {
             Game.Do(line);
         }
+    }
+
+    // from the menu through the shop, where the boosts are clicked, into the run
+    public static void ToMain(params string[] boosts)
+    {
+        Lines("Play", "wait 0.4");
+        Lines(boosts);
+        Lines("Play", "wait 0.4");
     }
 
     public static T Find<T>(string name)

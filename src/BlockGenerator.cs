@@ -69,6 +69,8 @@ public class BlockGenerator : MonoBehaviour
         {
             tran.gameObject.SetActive(false);
             this.inactiveBlockDrop.Add(tran);
+            // A fallen block goes back up, with its drop sound armed, before reuse.
+            tran.GetComponent<Drop>().ResetDrop();
         }
         this.activeBlockDrop.Clear();
 

@@ -17,11 +17,15 @@ public class Drop : MonoBehaviour
 
     private float offset = 10f;
 
+    private Vector3 origin;
+
     // Use this for initialization
     void Start()
     {
         this.myCamera = Camera.main;
 
+        // The start position is saved so a pooled block can be put back up after it has fallen.
+        origin = this.transform.localPosition;
 
     }
 
@@ -37,8 +41,7 @@ public class Drop : MonoBehaviour
             if (!this.playSound)
             {
                 SoundManager.instance.PlaySingle(this.dropSound);
-                // The sound plays once per object; playSound is never reset here, so a reused
-                // object stays silent.
+                // The sound plays once per fall; ResetDrop arms it again for a reused block.
                 this.playSound = true;
             }
 
@@ -48,5 +51,11 @@ public class Drop : MonoBehaviour
 
             transform.position = new Vector3(transform.position.x, newpos, transform.position.z);
         }
+    }
+
+    public void ResetDrop()
+    {
+        transform.localPosition = origin;
+        this.playSound = false;
     }
 }

@@ -105,6 +105,19 @@ public class RunTests
         RunTo(drop.position.x);
         Assert.Equal(-6, drop.position.y);
         Assert.Equal(1, Engine.log.Count(line => line == "sound: drop"));
+
+        // placed again, the block is back up and falls with its sound once more
+        while (!drop.gameObject.activeSelf || drop.position.x < cameraX)
+        {
+            Lines("");
+        }
+        Assert.Equal(2, drop.position.y);
+        while (drop.position.y == 2)
+        {
+            Engine.log.Clear();
+            Lines("");
+        }
+        Assert.Contains("sound: drop", Engine.log);
     }
 
     [Fact]

@@ -51,9 +51,8 @@ public class ScrollbarIncrementer : MonoBehaviour
         int totalSize = Grid.transform.childCount - 1;
         float temp = value * totalSize;
 
-        // Truncates, so float error just below an exact step, such as 1.999, gives 1 rather than
-        // 2.
-        return (int)temp;
+        // Rounds, so float error just below an exact step, such as 1.999, still gives 2.
+        return Mathf.RoundToInt(temp);
     }
 
     private float ConvertOrder2Value(int order)

@@ -518,6 +518,11 @@ namespace UnityEngine
         {
             return length - Math.Abs(t % (2 * length) - length);
         }
+
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
+        }
     }
 
     public struct Color

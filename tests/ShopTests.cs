@@ -79,5 +79,10 @@ public class ShopTests
 
         Lines("Back", "wait 0.4", "Play", "wait 0.4", "");
         Assert.Equal(0.75f, Find<Scrollbar>("Scrollbar").value);
+
+        // with four backgrounds a step is a third: back from the last, the shown one is saved
+        GameObject.Find("Background5").transform.parent = null;
+        Lines("Next", "Prev");
+        Assert.Equal(2, PlayConfig.instance.BackgroundOrder);
     }
 }

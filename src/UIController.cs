@@ -67,7 +67,7 @@ public class UIController : MonoBehaviour
 	
 	IEnumerator DoPlay()
 	{
-		yield return new WaitForSeconds (0.3f);
+		yield return new WaitForSecondsRealtime (0.3f);
 
 		Application.LoadLevel ("Option");
 		Time.timeScale = 1;
@@ -139,8 +139,9 @@ public class UIController : MonoBehaviour
 	
 	IEnumerator DoBack()
 	{
-		yield return new WaitForSeconds (0.3f);
+		yield return new WaitForSecondsRealtime (0.3f);
 
 		Application.LoadLevel ("Menu");
+		Time.timeScale = 1;
 	}
 }

@@ -159,7 +159,7 @@ namespace UnityEngine
                 Engine.Stop(this);
                 return;
             }
-            if (!first && (frame == Engine.frameCount || (wait -= Time.deltaTime) > 0.0001f))
+            if (!first && (frame == Engine.frameCount || (wait -= routine.Current is WaitForSecondsRealtime ? 0.02f : Time.deltaTime) > 0.0001f))
             {
                 return;
             }
@@ -181,6 +181,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
+        }
+    }
+
+    // a wait in real time, which goes on while Time.timeScale is 0
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds)
+        {
         }
     }
 

@@ -262,6 +262,17 @@ public class RunTests
         RunTo(45);
         Lines("hit", "Back", "wait 0.4");
         Assert.Equal("Menu", Engine.scene);
+
+        // pressed while paused, Play and Back still load their scene, where time runs again
+        ToMain();
+        Lines("Pause");
+        Find<UIController>("UIController").Play();
+        Lines("wait 0.4");
+        Assert.Equal("Option", Engine.scene);
+        Lines("Play", "wait 0.4", "Pause");
+        Find<UIController>("UIController").Back();
+        Lines("wait 0.4", "Play", "wait 0.4");
+        Assert.Equal("Option", Engine.scene);
     }
 
     [Fact]

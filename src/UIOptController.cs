@@ -13,6 +13,8 @@ public class UIOptController : MonoBehaviour
 	public Toggle shield;
 	public Text costNumber;
 	public Text boostDescription;
+	// set by the first tap on Play, so the boosts are paid once
+	private bool isPlaying = false;
 
 	void Start() 
 	{
@@ -35,6 +37,11 @@ public class UIOptController : MonoBehaviour
 	public void Play()
 	{	
 		SoundManager.instance.PlaySingle(click);
+		if (isPlaying)
+		{
+			return;
+		}
+		isPlaying = true;
 		// total coin - total cost
 		PlayerPrefs.SetInt ("TotalCoin", PlayerPrefs.GetInt ("TotalCoin") - PlayConfig.instance.Cost);
 		StartCoroutine (DoPlay());

@@ -49,17 +49,16 @@ public class ScrollbarIncrementer : MonoBehaviour
     private int ConvertValue2Order(float value)
     {
         int totalSize = Grid.transform.childCount - 1;
-        float temp = value * totalSize;
 
         // Rounds, so float error just below an exact step, such as 1.999, still gives 2.
-        return Mathf.RoundToInt(temp);
+        return Mathf.RoundToInt(value * totalSize);
     }
 
     private float ConvertOrder2Value(int order)
     {
         int totalSize = Grid.transform.childCount - 1;
 
-        return (float)order / (float)totalSize;
+        return (float)order / totalSize;
     }
 
     public void SaveBackground2Config()
